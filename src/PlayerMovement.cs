@@ -136,6 +136,10 @@ public class PlayerMovement : MonoBehaviour
         Wallrunscript = transform.GetComponent<WallRun>();
         rb = transform.GetComponent<Rigidbody>();
         rb.freezeRotation = true;
+        // Key bindings changed in the settings.
+        if (PlayerPrefs.HasKey("jumpKey")) jumpKey = (KeyCode)PlayerPrefs.GetInt("jumpKey");
+        if (PlayerPrefs.HasKey("sprintKey")) sprintKey = (KeyCode)PlayerPrefs.GetInt("sprintKey");
+        if (PlayerPrefs.HasKey("slideKey")) slideKey = (KeyCode)PlayerPrefs.GetInt("slideKey");
     }
 
     /// <summary>

@@ -94,10 +94,24 @@ public class Settingsmenu : MonoBehaviour
     }
 
     public void restkeybinds(){
-
+        PlayerPrefs.DeleteKey("jumpKey");
+        PlayerPrefs.DeleteKey("sprintKey");
+        PlayerPrefs.DeleteKey("slideKey");
     }
+    // The binding named key ("jumpKey", "sprintKey" or "slideKey") waits for the next key pressed.
+    string keyToChange;
     public void changekey(string key){
-
+        keyToChange = key;
+    }
+    void Update(){
+        if(keyToChange == null) return;
+        foreach(KeyCode code in System.Enum.GetValues(typeof(KeyCode))){
+            if(Input.GetKeyDown(code)){
+                PlayerPrefs.SetInt(keyToChange,(int)code);
+                keyToChange = null;
+                return;
+            }
+        }
     }
     // closes the additive scene settings so when unloaded the player can go back to the main menu
     public void back(){
