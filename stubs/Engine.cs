@@ -89,8 +89,14 @@ namespace UnityEngine
                     m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                 methods[(b.GetType(), method)] = m;
             }
-            try { m?.Invoke(b, null); }
+            Guard(() => m?.Invoke(b, null));
+        }
+        /// <summary>As in Unity, an exception in a script is logged and the frame goes on.</summary>
+        internal static void Guard(Action action)
+        {
+            try { action(); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            catch (Exception e) { Debug.LogException(e); }
         }
 
         internal static void Awake(MonoBehaviour b)

@@ -107,7 +107,7 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value)
         {
             foreach (var b in components.OfType<MonoBehaviour>().ToList())
-                b.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, new[] { value });
+                Engine.Guard(() => b.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(b, new[] { value }));
         }
 
         internal GameObject CloneTree(Transform parent, Dictionary<Object, Object> map)
@@ -117,7 +117,7 @@ namespace UnityEngine
             map[this] = copy;
             map[transform] = copy.transform;
             copy.transform.CopyPlacement(transform);
-            copy.transform.parent = parent;
+            copy.transform.parentTransform = parent;
             parent?.children.Add(copy.transform);
             foreach (Component c in components)
             {

@@ -126,12 +126,12 @@ namespace UnityEngine.EventSystems
                 pressed = Handler<IPointerDownHandler>(top);
                 var data = new PointerEventData(this) { position = Input.mousePosition };
                 foreach (var h in pressed?.components.OfType<IPointerDownHandler>().ToList() ?? new List<IPointerDownHandler>())
-                    h.OnPointerDown(data);
+                    Engine.Guard(() => h.OnPointerDown(data));
             }
             if (up)
             {
                 GameObject clicked = Handler<UI.Selectable>(top);
-                if (clicked != null && clicked == pressed) clicked.GetComponent<UI.Selectable>().Click();
+                if (clicked != null && clicked == pressed) Engine.Guard(clicked.GetComponent<UI.Selectable>().Click);
                 pressed = null;
             }
         }
