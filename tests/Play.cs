@@ -60,5 +60,5 @@ public abstract class Play : IDisposable
 
     /// <summary>Puts the builder at x, y, z looking down at `pitch` degrees along +z.</summary>
     protected static void Aim(float x, float y, float z, float pitch) =>
-        Do($"pos Builder {x} {y} {z}", $"axis Mouse Y {-pitch / (150 * 0.016f)}");
+        Do($"pos Builder {x} {y} {z}", $"axis Mouse Y {-pitch / (150 * 0.016f)}", "wait 1");
 }
