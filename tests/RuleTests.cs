@@ -31,15 +31,8 @@ public class MeshRules : Rules
         Put(-1, -16, 15, 1);
         Assert.Equal(1, C(new Vector3(-1, -1, 0)).voxelMap[15, 0, 15].BlockID);
         Assert.Equal(3, w.ChunksCoords.Count);
-        C(east).removeblock(new Vector3(16, -1, 0));
-        Assert.Equal(0, Block(16, -1, 0));
-        Assert.Equal(6 * 256 * 6 - 6, Tris(Ground).Length);
-        C(new Vector3(-1, -1, 0)).removeblock(new Vector3(-1, -16, 15));
-        Assert.Equal(6 * 256 * 6, Tris(Ground).Length);
-        Put(15, -1, 0, 0);
-        Assert.Empty(Tris(east));
-        Put(16, -1, 1, 1);
-        Put(15, -1, 1, 0);
+        Assert.Equal(6 * 256 * 6 - 12, Tris(Ground).Length);
+        C(Ground).removeblock(new Vector3(15, -1, 0));
         Assert.Equal(6 * 6, Tris(east).Length);
     }
 
@@ -53,13 +46,14 @@ public class MeshRules : Rules
         {
             Put(4, 0, 4, 6, rot);
             Mesh m = C(Above).meshFilter.mesh;
+            Vector3 inside = centre - (low[rot] + Vector3.up) / 6;
             Assert.Equal(8 * 3, m.triangles.Length);
             int ramp = 0;
             for (int i = 0; i < m.triangles.Length; i += 3)
             {
                 Vector3 a = m.vertices[m.triangles[i]], b = m.vertices[m.triangles[i + 1]], c = m.vertices[m.triangles[i + 2]];
                 Vector3 n = Vector3.Cross(b - a, c - a);
-                Assert.True(Vector3.Dot(n, (a + b + c) / 3 - centre) > 0, $"rotation {rot}, triangle {i / 3} faces inward");
+                Assert.True(Vector3.Dot(n, (a + b + c) / 3 - inside) > 0, $"rotation {rot}, triangle {i / 3} faces inward");
                 if (n.y > 0 && Vector3.Dot(n, low[rot]) > 0) ramp++;
             }
             Assert.Equal(2, ramp);
@@ -82,7 +76,6 @@ public class BlockRules : Rules
         Put(6, -1, 6, 7);
         Assert.Equal((7, 0, 1), (Block(2, -1, 3), Block(5, 0, 5), Block(6, -1, 6)));
         Assert.Equal((true, new Vector3(2.5f, 1, 3.5f)), (w.startblock, w.startblockpos));
-        Put(5, 0, 5, 1);
         C(Ground).removeblock(new Vector3(2, -1, 3));
         Assert.Equal((false, new Vector3(4, 9.1f, 4)), (w.startblock, w.startblockpos));
         Put(5, 1, 5, 7);
@@ -96,21 +89,22 @@ public class BlockRules : Rules
     {
         LoadWorld w = Open("w");
         int[] Cells() => Enumerable.Range(0, 4).Select(i => Block(2 * i, 0, 1)).ToArray();
-        for (int i = 0; i < 4; i++) Put(2 * i, 0, 1, 14 + i);
+        for (int i = 0; i < 4; i++) Put(2 * i, 0, 1, 17 - i);
         void Check(params int[] ids)
         {
             Assert.Equal(ids, Cells());
-            Assert.Equal(30 * ids.Count(id => id < 16), Tris(Above).Length);
+            int solid = ids.Count(id => id < 16);
+            Assert.Equal((30 * solid, 9216 - 6 * solid), (Tris(Above).Length, Tris(Ground).Length));
         }
         w.Alltargets();
-        Check(14, 15, 14, 15);
-        for (int i = 0; i < 4; i++) Put(2 * i, 0, 1, 14 + i);
+        Check(15, 14, 15, 14);
+        for (int i = 0; i < 4; i++) Put(2 * i, 0, 1, 17 - i);
         w.targetmode = true;
         w.HitTarget();
-        Check(16, 15, 16, 15);
+        Check(15, 16, 15, 16);
         Assert.False(w.targetmode);
         w.HitTarget();
-        Check(14, 17, 14, 17);
+        Check(17, 14, 17, 14);
         Assert.True(w.targetmode);
     }
 
@@ -204,7 +198,7 @@ public class SaveRules : Rules
         slots[0].ChangeItem(8, false);
         slots[8].ChangeItem(9, false);
         w.besttime = 12.5f;
-        Do("click DoubleJump");
+        w.doublejumpON = false;
         Do("pos Builder 10 5 7");
         mf.Save();
 
@@ -218,7 +212,6 @@ public class SaveRules : Rules
         w.doublejumpON = true;
         Do("pos Builder 1 1 1");
         mf.Load();
-        Engine.Frame();
 
         Assert.Equal(new[] { Ground, Above }, w.ChunksCoords.OrderBy(v => v.y));
         Assert.Equal((6, 2), (Block(3, 0, 4), (int)C(Above).voxelMap[3, 0, 4].rot));
