@@ -123,8 +123,8 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1f, drag, angularDrag = 0.05f;
-        public bool useGravity = true, isKinematic, freezeRotation;
+        public float mass = 1f, drag;
+        public bool freezeRotation;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {

@@ -27,6 +27,8 @@ public abstract class Play : IDisposable
 
     public void Dispose()
     {
+        // Destroyed here, a scene's OnDestroy (Settingsmenu saves PlayerPrefs) writes into this test's folder.
+        Engine.Reset();
         if (Directory.Exists(root)) Directory.Delete(root, true);
     }
 
