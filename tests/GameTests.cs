@@ -74,7 +74,7 @@ public class GameTests : Play
     [Fact]
     public void SaveOnlyInBuildModeAndLoadBringsTheWorldBack()
     {
-        LoadWorld world = Open("w");
+        Open("w");
         Put(3, 0, 3, 9);
         Press("Z");
         Assert.True(File.Exists(Saves + "w/player.dat"));
@@ -93,7 +93,7 @@ public class GameTests : Play
     [Fact]
     public void PSwitchesBuilderAndPlayerAndResetsTargets()
     {
-        LoadWorld world = Open("w");
+        Open("w");
         Put(2, 0, 2, 14);
         Do("pos Builder 6 5 6");
         Press("P");
