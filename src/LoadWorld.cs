@@ -275,7 +275,8 @@ public class LoadWorld : MonoBehaviour
         {
             mf.slots[i] = toolbar[i];
             toolbarSlots.GetChild(i).GetComponent<Slot>().ChangeItem(toolbar[i], true);
-        }    }
+        }
+    }
 
     bool HasStartBlock(Chunk chunk)
     {
