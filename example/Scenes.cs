@@ -168,7 +168,7 @@ public static class Scenes
         Btn("SettingsBack", t, 960, 200, "Back", s.back);
     }
 
-    // Main, and PlayALevel (level: no Test/Build and double-jump buttons).
+    // Main, and PlayALevel (level: no Test/Build and double-jump buttons; Quit to menu in place of Build).
     static void GameScene(bool level)
     {
         var world = new GameObject("LoadWorld").AddComponent<LoadWorld>();
@@ -237,7 +237,9 @@ public static class Scenes
         var death = Ui("DeathMenu", ui, 960, 540);
         Btn("Respawn", death.transform, 960, 620, "Respawn", pm.Respawn);
         Btn("DeathRestart", death.transform, 960, 540, "Restart", pm.StartPosition);
-        Btn("DeathBuild", death.transform, 960, 460, "Build", pm.Build);
+        // A level is never built (P is off in mode 2): its menus quit to the main menu in place of Build.
+        if (level) Btn("DeathQuit", death.transform, 960, 460, "Quit to menu", mf.Quit);
+        else Btn("DeathBuild", death.transform, 960, 460, "Build", pm.Build);
 
         var hud = Ui("HUD", ui, 960, 540);
         Text("Crosshair", hud.transform, 960, 540, "+");
@@ -274,7 +276,8 @@ public static class Scenes
         // The finish menu's child 3 is the time text.
         var finish = Ui("FinishMenu", ui, 960, 540);
         Btn("FinishRestart", finish.transform, 960, 460, "Restart", pm.StartPosition);
-        Btn("FinishBuild", finish.transform, 960, 380, "Build", pm.Build);
+        if (level) Btn("FinishQuit", finish.transform, 960, 380, "Quit to menu", mf.Quit);
+        else Btn("FinishBuild", finish.transform, 960, 380, "Build", pm.Build);
         Text("FinishTitle", finish.transform, 960, 700, "Finish");
         Text("Time", finish.transform, 960, 620, "");
 

@@ -181,6 +181,10 @@ public class RunRules : Rules
             Assert.True(Active("FinishMenu"));
             Assert.Equal((0f, 2, best), (Time.timeScale, w.playmode, PlayerPrefs.GetFloat("HillHighScore")));
         }
+        Do("click Quit to menu", "wait 1");
+        Assert.NotNull(Get<MainMenu>());
+        Assert.False(Directory.Exists(Saves + "Hill"));
+        Assert.Equal((1f, 3f), (Time.timeScale, PlayerPrefs.GetFloat("HillHighScore")));
     }
 }
 
