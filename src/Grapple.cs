@@ -82,6 +82,8 @@ public class Grapple : MonoBehaviour
     void StartGrapple(Vector3 hit)
     {
         grapplePoint = hit;
+        // A joint whose release was skipped is destroyed so that it stops pulling.
+        Destroy(joint);
         joint = player.gameObject.AddComponent<SpringJoint>();
         joint.autoConfigureConnectedAnchor = false;
         joint.connectedAnchor = grapplePoint;

@@ -226,7 +226,17 @@ public class GameTests : Play
         Assert.False(Get<Grapple>().IsGrappling());
         Do("press Mouse0", "press Space");
         Assert.False(Get<Grapple>().IsGrappling());
-        Do("release Mouse0", "release Space", "pos Body 5.5 9.1 4.5");
+        Do("release Mouse0", "release Space");
+        // A click within one frame skips its release, so the next click grapples again: one joint.
+        for (int i = 0; i < 2; i++)
+        {
+            Input.SetKey(KeyCode.Mouse0, true);
+            Input.SetKey(KeyCode.Mouse0, false);
+            Engine.Frame();
+        }
+        Press("Space");
+        Assert.Null(Obj("Body").GetComponent<SpringJoint>());
+        Do("pos Body 5.5 9.1 4.5");
         Press("Mouse0");
         Assert.Equal(14, Block(2, 0, 2));
         Press("Mouse0");
