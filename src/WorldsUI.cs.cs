@@ -208,6 +208,8 @@ public class WorldsUI : MonoBehaviour
         dirs = Directory.GetDirectories(path);
         // worldselecter only
         buttons = new List<GameObject>();
+        // The rebuilt list starts on page 1 however many worlds remain.
+        page =1;
         for(int i=0;i < dirs.Length;i++){
             GameObject but = Instantiate(button);
             but.transform.SetParent(this.transform.GetChild(1));

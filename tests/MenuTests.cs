@@ -64,7 +64,8 @@ public class MenuTests : Play
         Host.Start();
         PastExpiry();
         Do("click Worlds");
-        int Shown() => Enumerable.Range(0, 7).Count(i => Active("world" + i) || Engine.Objects().Any(o => o.activeInHierarchy && o.GetComponent<TMPro.TMP_Text>()?.text == "world" + i));
+        bool Visible(int i) => Active("world" + i) || Engine.Objects().Any(o => o.activeInHierarchy && o.GetComponent<TMPro.TMP_Text>()?.text == "world" + i);
+        int Shown() => Enumerable.Range(0, 7).Count(Visible);
         Assert.Equal("1/2", Text("PageText"));
         Assert.Equal(6, Shown());
         Do("click Up");
@@ -74,6 +75,10 @@ public class MenuTests : Play
         Assert.Equal("1/2", Text("PageText"));
         Do("click Down");
         Assert.Equal("2/2", Text("PageText"));
+        // Deleting the world on page 2 leaves six, all on page 1.
+        Do($"click world{Enumerable.Range(0, 7).First(Visible)}", "click Delete");
+        Assert.Equal("1/1", Text("PageText"));
+        Assert.Equal(6, Shown());
     }
 
     [Fact]
