@@ -468,6 +468,8 @@ public class Chunk : MonoBehaviour
 
     void CreateMesh()
     {
+        // The previous build's mesh is freed; the collider and the filter both held it.
+        Destroy(meshCollider.sharedMesh);
         Mesh mesh = new Mesh();
         mesh.vertices = vertices.ToArray();
         mesh.triangles = triangles.ToArray();
