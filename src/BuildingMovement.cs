@@ -28,7 +28,7 @@ public class BuildingMovement : MonoBehaviour
         input.z = Input.GetAxis("Vertical") * Time.deltaTime * speed;
         // The direction is built from the orientation axes, and Translate then applies it in this
         // object's own local space.
-        moveDirection = orientation.forward * input.z + orientation.right * input.x + orientation.up * input.y; ;
+        moveDirection = orientation.forward * input.z + orientation.right * input.x + orientation.up * input.y;
 
         transform.Translate(moveDirection);
     }

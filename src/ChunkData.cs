@@ -22,8 +22,6 @@ public class ChunkData
     /// </summary>
     public ChunkData(Vector3 playerposition , Vector3 start, float HighScore, bool doublejump , int[] toolbar)
     {
-        PlayerPosition = new float[3];
-        StartBlock = new float[3];
         Highscore = HighScore;
         PlayerPosition = new float[3] { playerposition.x, playerposition.y, playerposition.z };
         StartBlock = new float[3] { start.x, start.y , start.z };

@@ -45,8 +45,7 @@ public class LevelsUI : MonoBehaviour
             but.GetComponent<RectTransform>().localScale = new Vector3(1.5f,1.5f,1.5f);
             buttons.Add(but);
             // The copy is taken inside the loop so that every listener keeps its own index.
-            int f=0;
-            f=i;
+            int f=i;
                 but.GetComponentInChildren<TextMeshProUGUI>().text = Path.GetFileName(dirs[i]);
             but.GetComponent<Button>().onClick.AddListener(delegate{LoadLevel(dirs[f]); });
 

@@ -214,7 +214,7 @@ public class MenuFunctions : MonoBehaviour
         {
             Time.timeScale = 1f;
             Cursor.lockState = CursorLockMode.Locked;
-            Cursor.visible = false; ;
+            Cursor.visible = false;
             pausescreen.SetActive(false);
             croshair.SetActive(true);
         }
@@ -235,7 +235,7 @@ public class MenuFunctions : MonoBehaviour
             inventoryenabled = false;
             Time.timeScale = 1f;
             Cursor.lockState = CursorLockMode.Locked;
-            Cursor.visible = false; ;
+            Cursor.visible = false;
             Inventory.SetActive(false);
         }
     }

@@ -87,7 +87,7 @@ public class PlayerMovement : MonoBehaviour
 
     private bool OnSlope()
     {
-        if (Physics.Raycast(transform.position, Vector3.down, out slopeHit, 1 + 0f))
+        if (Physics.Raycast(transform.position, Vector3.down, out slopeHit, 1f))
         {
             if(slopeHit.normal != Vector3.up)
             {
@@ -193,7 +193,7 @@ public class PlayerMovement : MonoBehaviour
                 Chunk chunk = hit.transform.GetComponent<Chunk>();
                 // Stepping one unit against the normal moves the sample point into the block that
                 // was hit rather than the air above it.
-                Vector3 hitpoint = hit.point - hit.normal / 1;
+                Vector3 hitpoint = hit.point - hit.normal;
                 byte blockID = chunk.Checkvoxel(hitpoint).BlockID;
                 // Block 0 counts as ground here as well as any type marked ground.
                 if (world.blocktypes[blockID].ground || blockID == 0)
@@ -632,7 +632,7 @@ public class PlayerMovement : MonoBehaviour
         // recorded, and it also stops every coroutine started from this component.
         for(int i = 0;i < removedClouds.Count; i++)
         {
-            removedClouds[i].chunk.addblock(removedClouds[i].position,11,(byte)0);
+            removedClouds[i].chunk.addblock(removedClouds[i].position,11,0);
             StopAllCoroutines();
         }
 

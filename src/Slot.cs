@@ -14,7 +14,7 @@ public class Slot : MonoBehaviour, IPointerDownHandler
     /// </summary>
     public void OnPointerDown(PointerEventData data)
     {
-        MonoBehaviour.print("pointerdown");
+        print("pointerdown");
         invscript.setItem(item);
         ChangeItem(0,false);
     }

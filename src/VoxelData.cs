@@ -12,7 +12,7 @@ public static class VoxelData
     public static readonly int TextureAtlasSizeInBlocks = 16;
     public static float NormalizedBlockTextureSize
     {
-        get { return 1f / (float)TextureAtlasSizeInBlocks; }
+        get { return 1f / TextureAtlasSizeInBlocks; }
     }
 
     public static readonly Vector3[] voxelVerts = new Vector3[8]

@@ -81,8 +81,7 @@ public class WorldsUI : MonoBehaviour
             but.GetComponent<RectTransform>().localScale = new Vector3(.65f,.65f,.65f);
             buttons.Add(but);
             // The copy is taken inside the loop so that every listener keeps its own folder path.
-            int f=0;
-            f=i;
+            int f=i;
                 but.GetComponentInChildren<TextMeshProUGUI>().text = Path.GetFileName(dirs[i]);
             but.GetComponent<Button>().onClick.AddListener(delegate{OpenworldMenu(dirs[f]); });
             // Every button starts hidden so that Pageselect decides which ones are visible.
@@ -225,8 +224,7 @@ public class WorldsUI : MonoBehaviour
             }
             but.GetComponent<RectTransform>().localScale = new Vector3(.65f,.65f,.65f);
             buttons.Add(but);
-            int f=0;
-            f=i;
+            int f=i;
                 but.GetComponentInChildren<TextMeshProUGUI>().text = Path.GetFileName(dirs[i]);
             but.GetComponent<Button>().onClick.AddListener(delegate{OpenworldMenu(dirs[f]); });
             but.SetActive(false);
