@@ -194,8 +194,8 @@ public class Chunk : MonoBehaviour
             Chunk chunkScript = world.getChunk(chunkpos);
             // Turns the local position back into world space, because CheckedAddBlock converts it
             // with the target chunk's own transform.
-            Vector3 localpos = transform.TransformPoint(blockpos);
-            chunkScript.CheckedAddBlock(localpos, BlockID , rot);
+            Vector3 worldpos = transform.TransformPoint(blockpos);
+            chunkScript.CheckedAddBlock(worldpos, BlockID , rot);
         }
 
     }
@@ -412,7 +412,7 @@ public class Chunk : MonoBehaviour
         return false;
     }
 
-    // Nur wenn Voxel auf der seite freie fÃ¤che hat (air)
+    // Nur wenn Voxel auf der seite freie fäche hat (air)
     void AddVoxelDataToChunk(Vector3 pos)
     {
         // ID 6 is built from fixed slope triangles and skips the neighbour face check. All other

@@ -533,10 +533,10 @@ public class PlayerMovement : MonoBehaviour
             // Takes the middle contact. Moving half a unit against the normal and flooring gives
             // the integer coordinates of the block touched.
             var contact = collision.contacts[collision.contactCount / 2];
-            Vector3 vec3 = contact.point - (contact.normal/2);
-            vec3.x = Mathf.FloorToInt(vec3.x);
-            vec3.y = Mathf.FloorToInt(vec3.y);
-            vec3.z = Mathf.FloorToInt(vec3.z);
+            Vector3 blockpos = contact.point - (contact.normal/2);
+            blockpos.x = Mathf.FloorToInt(blockpos.x);
+            blockpos.y = Mathf.FloorToInt(blockpos.y);
+            blockpos.z = Mathf.FloorToInt(blockpos.z);
             Chunk chunk = collision.transform.GetComponent<Chunk>();
             
             // Touching block 6 skips every block effect and clears boost.
@@ -545,7 +545,7 @@ public class PlayerMovement : MonoBehaviour
 
                 if (chunk != null)
                 {
-                    byte blockID = chunk.Checkvoxel(vec3).BlockID;
+                    byte blockID = chunk.Checkvoxel(blockpos).BlockID;
                     if (blockID == 3)
                     {
                         Die();
@@ -569,14 +569,14 @@ public class PlayerMovement : MonoBehaviour
                         if (removedClouds.Count >= 0)
                         {
                             removedClouds.Add(new TempBlock());
-                            StartCoroutine(chunk.RemoveCloud(vec3, cloudtimer));
-                            removedClouds[removedClouds.Count - 1].init(vec3, chunk);
+                            StartCoroutine(chunk.RemoveCloud(blockpos, cloudtimer));
+                            removedClouds[removedClouds.Count - 1].init(blockpos, chunk);
                         }
                         else
                         {
                             removedClouds.Add(new TempBlock());
-                            StartCoroutine(chunk.RemoveCloud(vec3, cloudtimer));
-                            removedClouds[removedClouds.Count - 1].init(vec3, chunk);
+                            StartCoroutine(chunk.RemoveCloud(blockpos, cloudtimer));
+                            removedClouds[removedClouds.Count - 1].init(blockpos, chunk);
                         }
 
 

@@ -42,7 +42,7 @@ public class WorldsUI : MonoBehaviour
 
     public TMP_Text pagetext;
     public TMP_Text text;
-    private string name;
+    private string worldname;
 
 
 
@@ -103,15 +103,15 @@ public class WorldsUI : MonoBehaviour
             Directory.CreateDirectory(dir);
 
         }
-        string[] dirs2 = Directory.GetDirectories(dir);
+        string[] presetdirs = Directory.GetDirectories(dir);
         presets.ClearOptions();
-        List<TMP_Dropdown.OptionData> x = new List<TMP_Dropdown.OptionData>();
+        List<TMP_Dropdown.OptionData> options = new List<TMP_Dropdown.OptionData>();
         // Standard is always option 0 and has no folder; Addworld treats it as an empty world.
-        x.Add(new TMP_Dropdown.OptionData("Standard"));
-                for(int i=0;i < dirs2.Length;i++){
-                    x.Add(new TMP_Dropdown.OptionData(Path.GetFileName(dirs2[i])));
+        options.Add(new TMP_Dropdown.OptionData("Standard"));
+                for(int i=0;i < presetdirs.Length;i++){
+                    options.Add(new TMP_Dropdown.OptionData(Path.GetFileName(presetdirs[i])));
                 }
-        presets.AddOptions(x);
+        presets.AddOptions(options);
     }
     // this function loads the lwvel and puts the name of the world in the player prefs so the world loader can access it 
     // the id would be the name of the world you would load
@@ -150,8 +150,8 @@ public class WorldsUI : MonoBehaviour
         if(buttons.Count > 0){
         // With 7 worlds this shows 1/2 on the first page and 2/2 on the second.
         pagetext.text = page.ToString() + "/" + Mathf.CeilToInt(buttons.Count /6f).ToString();
-        foreach(GameObject xx in buttons){
-            xx.SetActive(false);
+        foreach(GameObject but in buttons){
+            but.SetActive(false);
         }
         for(int i =0;i < 6;i ++){
             // The last page may hold fewer than six worlds, so indexes past the end are skipped.
@@ -305,9 +305,9 @@ public class WorldsUI : MonoBehaviour
        // it loads in a preset based with basing on what preset the player selects in the dropdown
        // the preset should be saved in presets/
     public void Addworld(){
-        name = field.text;
+        worldname = field.text;
         int count = 0;
-       foreach(char letter in name.ToCharArray())
+       foreach(char letter in worldname.ToCharArray())
         {
          if(letter == ' '){
             count ++;
@@ -316,33 +316,33 @@ public class WorldsUI : MonoBehaviour
         }
         // A name made only of spaces plus one more character becomes No Name; the field text seems
         // to end in one extra character, which this count allows for.
-        if(name.Length == count + 1){
-            name = "No Name";
+        if(worldname.Length == count + 1){
+            worldname = "No Name";
         }
         
         // Adds (copy) until the name is free, so "a" becomes "a(copy)" and then "a(copy)(copy)".
         while(true){
-        if(Directory.Exists( Application.persistentDataPath + "/Saves/" + name) == false){
-            Directory.CreateDirectory( Application.persistentDataPath + "/Saves/" + name);
+        if(Directory.Exists( Application.persistentDataPath + "/Saves/" + worldname) == false){
+            Directory.CreateDirectory( Application.persistentDataPath + "/Saves/" + worldname);
             if(presets.options[presets.value].text != "Standard"){
             DirectoryInfo d = new DirectoryInfo(Application.persistentDataPath + "/presets/" + presets.options[presets.value].text);
             FileInfo[] Files = d.GetFiles();
             foreach(FileInfo file in Files)
             {
          
-                string tempPath = System.IO.Path.Combine(Application.persistentDataPath + "/Saves/" + name, file.Name);
+                string tempPath = System.IO.Path.Combine(Application.persistentDataPath + "/Saves/" + worldname, file.Name);
                 file.CopyTo(tempPath, false);
               }
            
             }
             
              // The new world opens at once in mode 0.
-             Loadworld(name,0);
+             Loadworld(worldname,0);
             
             return;
             
         }
-        name = name + "(copy)";
+        worldname = worldname + "(copy)";
         }
 
     }
