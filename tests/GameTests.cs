@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 11 to 20 of shared/DESIGN.md: building, testing and running a world.</summary>
+/// <summary>Building, testing and running a world.</summary>
 public class GameTests : Play
 {
     static void Put(int x, int y, int z, byte id) =>

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 10 of shared/DESIGN.md: the main menu and its panels.</summary>
+/// <summary>The main menu and its panels.</summary>
 public class MenuTests : Play
 {
     [Fact]

@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules that the jobs of shared/DESIGN.md rest on (issue 8, second bullet).</summary>
+/// <summary>The rules that building, testing and the menus rest on.</summary>
 public abstract class Rules : Play
 {
     protected static readonly Vector3 Ground = new Vector3(0, -1, 0), Above = Vector3.zero;
